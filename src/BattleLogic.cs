@@ -1823,7 +1823,7 @@ public class BattleLogic : Singleton<BattleLogic>
 				if(heroData.SkillType==EHeroSkillType.EHSkill_Cike)
 				{
 					if(hero.weapon!=null&&
-					   (hero.weapon.WeaponType==EWeaponType.EWeaponType_jian
+					   (hero.weapon.WeaponType==EWeaponType.EWeaponType_jian_normal
 					||hero.weapon.WeaponType==EWeaponType.EWeaponType_jian_bing
 					||hero.weapon.WeaponType==EWeaponType.EWeaponType_jian_du
 					||hero.weapon.WeaponType==EWeaponType.EWeaponType_jian_huo
@@ -2184,7 +2184,7 @@ public class BattleLogic : Singleton<BattleLogic>
 			// card at Pos-1 when Pos is above 1.
 			if(heroData.SkillType==EHeroSkillType.EHSkill_baozha_jianshe)
 			{
-				if(hero.weapon.WeaponType==EWeaponType.EWeaponType_jian
+				if(hero.weapon.WeaponType==EWeaponType.EWeaponType_jian_normal
 				   ||hero.weapon.WeaponType==EWeaponType.EWeaponType_jian_bing
 				   ||hero.weapon.WeaponType==EWeaponType.EWeaponType_jian_du
 				   ||hero.weapon.WeaponType==EWeaponType.EWeaponType_jian_huo
@@ -2669,15 +2669,6 @@ public class BattleLogic : Singleton<BattleLogic>
             if (yao.Pos < 6)
             {
                 PenhuoqiChcek(yao, yao.Pos + 5);
-            }
-            else
-            {
-                PenhuoqiChcek(yao, yao.Pos - 5);
-            }
-
-            if (yao.Pos < 6)
-            {
-                PenhuoqiChcek(yao, yao.Pos + 5);
                 if (yao.Pos == heroPos&&heroData.SkillType!=EHeroSkillType.EHSkill_baozha_jianshe)
                 {
                     if (hero.weapon!=null&&hero.weapon.WeaponType==EWeaponType.EWeaponType_dunpai)
@@ -2957,7 +2948,7 @@ public class BattleLogic : Singleton<BattleLogic>
             }
 
 			ADDGold(hero.Att);
-			if(hero.weapon!=null&&hero.weapon.WeaponType==EWeaponType.EWeaponType_jian)
+			if(hero.weapon!=null&&hero.weapon.WeaponType==EWeaponType.EWeaponType_jian_normal)
 			{
 				hero.ChangeHp(hero.Att);
 

@@ -46,6 +46,7 @@ public class BuyGoldUI : UILogicBase
     {
         // The parent object's name must be numeric, or Convert.ToInt32 throws.
         int index = System.Convert.ToInt32(go.transform.parent.name);
+        CyritecInterface.GetInstance().Buy(index);
     }
 
     /// <summary>

@@ -47,7 +47,7 @@ public class GoldMovieUI : UILogicBase
     {
         TalkingDataManager.GetInstance().TDOnEvent("GoldMovieUI_ShowMovie");
 
-        PridenixsInterface.GetInstance().ShowMovie(2);
+        CyritecInterface.GetInstance().ShowMovie(2);
     }
 
     public void AdAward()

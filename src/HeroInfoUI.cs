@@ -77,7 +77,7 @@ public class HeroInfoUI : UILogicBase
             {
                 if (HeroIDList[HeroIndex] == 10)
                 {
-                    PridenixsInterface.GetInstance().ShowMovie(3);
+                    CyritecInterface.GetInstance().ShowMovie(3);
                 }
                 else
                 {

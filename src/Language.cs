@@ -26,7 +26,20 @@ public class Language
     /// </summary>
     public static void Init()
     {
-       
+        if (PlayerPrefs.HasKey(LanguageTag))
+        {
+            Type = PlayerPrefs.GetInt(LanguageTag);
+        }
+        else
+        {
+            // lts[0] "Chinese" counts as Simplified; a language the table has no column for reads English.
+            Type = System.Array.IndexOf(lts, Application.systemLanguage.ToString());
+            if (Type < 1)
+                Type = 1;
+            if (Type > DataManager.Instance.GetLanguageConfig(youxishezhi).Lang.Count)
+                Type = System.Array.IndexOf(lts, "English");
+        }
+        EnglishTap = lt[Type] == "English" ? " " : string.Empty;
     }
 
   

@@ -43,7 +43,7 @@ public class Weapon : CardBase
         }
 
 
-        if (WeaponType ==  EWeaponType.EWeaponType_jian_none)
+        if (WeaponType ==  EWeaponType.EWeaponType_jian_normal)
         {
             effectstr = "daoguang_bai_effectpkg";
         }
