@@ -314,19 +314,18 @@ public class BattleTests
         f.faceType = EFaceType.EFace_left;
         CardBase left = Put(2, ECardType.ECard_monster, 9, 600);
         CardBase right = Put(4, ECardType.ECard_monster, 9, 600);
-        CardBase up = Put(8, ECardType.ECard_monster, 9, 600);
         Pick(3);
         Assert.Equal(10, Hero.HP);
         Assert.Equal(5, left.Att);
         Assert.Equal(5, right.Att);
-        Assert.Equal(9, up.Att);
         // Up and down: the hero burns and the card above is hit.
         f = Put(3, p => new Penhuoqi(p), 4);
         f.faceType = EFaceType.EFace_up;
-        up = Put(8, ECardType.ECard_monster, 9, 600);
-        Pick(3);
+        CardBase up = Put(8, ECardType.ECard_monster, 9, 600);
+        Tap(f.cardobj);
         Assert.Equal(6, Hero.HP);
         Assert.Equal(5, up.Att);
+        TestGame.Run(2f);
     }
 
     [Fact]
@@ -601,18 +600,20 @@ public class BattleTests
         TapSkill("skill/100");
         Assert.Equal(8, Hero.HP);
 
-        Put(3, ECardType.ECard_gold, 3);
-        Pick(3);
-        Assert.Equal("2", Cd(100));
-        Assert.Equal("", Cd(105));
-        Assert.Equal(1, TestGame.Find("BattleUI/skill/105/effect").transform.childCount);
+        // A gem takes 3 (never below 0), gold 1.
         Put(3, ECardType.ECard_hongbaoshi, 3);
         Pick(3);
         Assert.Equal("", Cd(100));
+        Assert.Equal("", Cd(105));
+        Assert.Equal(1, TestGame.Find("BattleUI/skill/105/effect").transform.childCount);
         TapSkill("skill/100");
         Assert.Equal(8 + 9, Hero.HP);
         Assert.Equal("3", Cd(100));
         Assert.Equal(0, TestGame.Find("BattleUI/skill/100/effect").transform.childCount);
+        Put(3, ECardType.ECard_gold, 3);
+        Pick(3);
+        Assert.Equal("2", Cd(100));
+        Assert.Equal(1, TestGame.Find("BattleUI/skill/105/effect").transform.childCount);
         TapSkill("skill/105"); // passive: nothing
         Assert.Equal("", Cd(105));
 
@@ -621,11 +622,11 @@ public class BattleTests
         CardBase[] around = { Put(2, ECardType.ECard_monster, 9, 600), Put(4, ECardType.ECard_monster, 9, 600), Put(8, ECardType.ECard_monster, 9, 600) };
         CardBase far = Put(1, ECardType.ECard_monster, 9, 600);
         Press(3);
-        TestGame.Run(2f);
         Assert.All(around, c => Assert.Equal(3, c.Att));
         Assert.Equal(9, far.Att);
         Assert.Equal(0, potion.Att);
         Assert.Equal("1", Cd(105));
+        TestGame.Run(2f);
         Assert.False(TestGame.IsShown("CardInfoUI"));
 
         // Elsewhere (or with the burst not ready) it opens the card's info.

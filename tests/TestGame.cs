@@ -54,6 +54,8 @@ static class TestGame
     {
         GameObject go = Find(path);
         Assert.True(go.activeInHierarchy, path + " is hidden");
+        UIButton button = go.GetComponent<UIButton>();
+        Assert.True(button == null || button.isEnabled, path + " is disabled");
         UIEventListener.Get(go).onClick(go);
     }
 

@@ -43,8 +43,9 @@ namespace UnityEngine
                 MarkDestroyed(go);
                 go.transform.Attach(null, false);
             }
-            else if (obj is Component c && !(c is Transform))
+            else if (obj is Component c)
             {
+                if (c is Transform) return;
                 c.destroyed = true;
                 c.go.comps.Remove(c);
             }
