@@ -748,6 +748,7 @@ public class BattleTests
         EmptyBoard();
         Put(3, ECardType.ECard_gold, 7);
         Pick(3);
+        B.AddCardSkill(518, null);
         Die();
         Assert.Equal("7", TestGame.Label("BattleEndUI/info/gold"));
         Assert.Equal("7", TestGame.Label("BattleEndUI/info/score"));
@@ -755,12 +756,16 @@ public class BattleTests
         TestGame.Run(0.5f);
         Assert.Equal(7, Data.GetStageData(301).Score);
 
-        // OK shows the ad; its reward revives: a new run that keeps the gold.
+        // OK shows the ad; its reward revives: a new run that keeps the gold and the held skill card.
         TestGame.Tap("BattleEndUI/info/ok");
-        TestGame.Run(2f);
+        TestGame.Run(1f);
+        Transform words = TestGame.Find("PopWordUI/words").transform;
+        Assert.Equal(Language.GetLanguage(Language.jixutiaozhan), words.GetChild(words.childCount - 1).GetComponent<UILabel>().text);
+        TestGame.Run(1f);
         Assert.False(TestGame.IsShown("BattleEndUI"));
         Assert.True(TestGame.IsShown("BattleUI"));
         Assert.Equal("7", TestGame.Label("BattleUI/AT/Label"));
+        Assert.True(TestGame.IsShown("BattleUI/cardskilllist/518"));
         Assert.Equal(Hero.MaxHp, Hero.HP);
 
         Die();
