@@ -9,15 +9,6 @@ public class AdsTests
 {
     static GameData Data { get { return Singleton<GameData>.Instance; } }
 
-    static bool Popped(string text)
-    {
-        Transform words = TestGame.Find("PopWordUI/words").transform;
-        for (int i = 0; i < words.childCount; i++)
-            if (words.GetChild(i).GetComponent<UILabel>().text == text)
-                return true;
-        return false;
-    }
-
     [Fact]
     public void GoldAdAddsAndSavesAThousand()
     {
@@ -42,7 +33,7 @@ public class AdsTests
         Assert.False(Data.BHaveHero(10));
         TestGame.Tap("HeroInfoUI/info/choice");
         Assert.True(Data.BHaveHero(10));
-        Assert.True(Popped(Language.GetLanguage(Language.jiesuochenggong)));
+        Assert.Equal(Language.GetLanguage(Language.jiesuochenggong), TestGame.LastPop());
         Assert.True(TestGame.IsShown("HeroInfoUI/info/up"));
     }
 
@@ -58,7 +49,7 @@ public class AdsTests
 
         TestGame.Tap("BuyGoldUI/info/0/ok");
         Assert.Equal(gold + 1000, Data.GetGold());
-        Assert.True(Popped(Language.GetLanguage(Language.buyfail)));
+        Assert.Equal(Language.GetLanguage(Language.buyfail), TestGame.LastPop());
 
         AppStore.SetPaidForTest(true);
         TestGame.Tap("BuyGoldUI/info/0/ok");
@@ -84,7 +75,7 @@ public class AdsTests
         GoldMovieUI.Instance.Open();
         TestGame.Tap("GoldMovieUI/info/ok");
         Assert.Equal(gold + 1000, Data.GetGold());
-        Assert.True(Popped(Language.GetLanguage(Language.shipinjiazaizhong)));
+        Assert.Equal(Language.GetLanguage(Language.shipinjiazaizhong), TestGame.LastPop());
         TestGame.Run(3.5f);
         TestGame.Tap("GoldMovieUI/info/ok");
         Assert.Equal(gold + 1000, Data.GetGold());

@@ -759,8 +759,7 @@ public class BattleTests
         // OK shows the ad; its reward revives: a new run that keeps the gold and the held skill card.
         TestGame.Tap("BattleEndUI/info/ok");
         TestGame.Run(1f);
-        Transform words = TestGame.Find("PopWordUI/words").transform;
-        Assert.Equal(Language.GetLanguage(Language.jixutiaozhan), words.GetChild(words.childCount - 1).GetComponent<UILabel>().text);
+        Assert.Equal(Language.GetLanguage(Language.jixutiaozhan), TestGame.LastPop());
         TestGame.Run(1f);
         Assert.False(TestGame.IsShown("BattleEndUI"));
         Assert.True(TestGame.IsShown("BattleUI"));

@@ -14,13 +14,6 @@ public class MenuTests
         return TestGame.IsShown(path);
     }
 
-    static string LastPop()
-    {
-        Transform words = TestGame.Find("PopWordUI/words").transform;
-        Assert.True(words.childCount > 0, "nothing popped");
-        return words.GetChild(words.childCount - 1).GetComponent<UILabel>().text;
-    }
-
     static void StartMenu()
     {
         TestGame.Start();
@@ -78,7 +71,7 @@ public class MenuTests
 
         StageUI.Instance.Open();
         TestGame.Tap("StageUI/info/Grid/" + second.Id);
-        Assert.Equal(Language.GetLanguage(Language.zanweijiesuo), LastPop());
+        Assert.Equal(Language.GetLanguage(Language.zanweijiesuo), TestGame.LastPop());
         Assert.Equal(second.Lockdesc, TestGame.Label("StageUI/info/Grid/" + second.Id + "/desc"));
         Assert.True(TestGame.IsShown("StageUI/info/Grid/" + second.Id + "/lock"));
         TestGame.Tap("StageUI/AB/Button");
@@ -118,7 +111,7 @@ public class MenuTests
 
         // Short of gold: the message and the gold-for-ad offer.
         TestGame.Tap("HeroInfoUI/info/up");
-        Assert.Equal(Language.GetLanguage(Language.jinbibuzu), LastPop());
+        Assert.Equal(Language.GetLanguage(Language.jinbibuzu), TestGame.LastPop());
         Assert.True(Shown("GoldMovieUI"));
         TestGame.Tap("GoldMovieUI/info/Button");
 
@@ -134,7 +127,7 @@ public class MenuTests
         while (TestGame.Label("HeroInfoUI/info/name") != locked.Name)
             TestGame.Tap("HeroInfoUI/info/right");
         TestGame.Tap("HeroInfoUI/info/choice");
-        Assert.Equal(Language.GetLanguage(Language.weijiesuo), LastPop());
+        Assert.Equal(Language.GetLanguage(Language.weijiesuo), TestGame.LastPop());
 
         while (TestGame.Label("HeroInfoUI/info/name") != heroes[1].Name)
             TestGame.Tap("HeroInfoUI/info/right");
@@ -166,7 +159,7 @@ public class MenuTests
         Assert.True(TestGame.IsShown(grid + skills[2].Id + "/select"));
         TestGame.Tap(grid + skills[3].Id);
         TestGame.Tap("SkillInfoUI/info/choice");
-        Assert.Equal(Language.GetLanguage(Language.choiceskilltip), LastPop());
+        Assert.Equal(Language.GetLanguage(Language.choiceskilltip), TestGame.LastPop());
         Assert.Equal(3, Data.SelectSkillList.Count);
         Assert.False(TestGame.IsShown(grid + skills[3].Id + "/select"));
         // Unselect the first one.
@@ -306,7 +299,7 @@ public class MenuTests
         Assert.Equal(2, TestGame.Find("PopWordUI/words").transform.childCount);
         Assert.Equal(Color.red, TestGame.Find("PopWordUI/words").transform.GetChild(1).GetComponent<UILabel>().color);
         TestGame.Run(0.7f);
-        Assert.Equal("b", LastPop());
+        Assert.Equal("b", TestGame.LastPop());
         Assert.Equal(1, TestGame.Find("PopWordUI/words").transform.childCount);
         TestGame.Run(1f);
         Assert.Equal(0, TestGame.Find("PopWordUI/words").transform.childCount);

@@ -13,13 +13,9 @@ static class TestGame
 
     public static void Start()
     {
-        EngineDriver.Reset();
-        ResetStatics(typeof(GameMain).Assembly);
-        AppStore.SetPaidForTest(false);
         string dir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
         Environment.SetEnvironmentVariable("GAME_PERSISTENT_DATA_PATH", dir);
-        new GameObject("GameMain").AddComponent<GameMain>();
-        EngineDriver.RunFrame(Frame);
+        Restart();
     }
 
     // The same save folder, a new process: statics and objects are gone, the files stay.
@@ -62,6 +58,14 @@ static class TestGame
     public static string Label(string path)
     {
         return Find(path).GetComponent<UILabel>().text;
+    }
+
+    // The newest line PopWordUI popped.
+    public static string LastPop()
+    {
+        Transform words = Find("PopWordUI/words").transform;
+        Assert.True(words.childCount > 0, "nothing popped");
+        return words.GetChild(words.childCount - 1).GetComponent<UILabel>().text;
     }
 
     // Every singleton of the game (a static field holding its own class, or Singleton<T>.Instance).
