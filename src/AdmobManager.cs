@@ -69,27 +69,34 @@ public class AdmobManager : MonoBehaviour
     }
     public void HandleUserEarnedReward(object sender, Reward args)
     {
-        switch (this.adtype)
+        // The reward opens and closes panels, so it runs on the main thread like the init callback.
+        MobileAdsEventExecutor.ExecuteInUpdate(() =>
         {
-            default:
-                CyritecInterface.GetInstance().AdRewad();
-                break;
-        }
+            switch (this.adtype)
+            {
+                default:
+                    CyritecInterface.GetInstance().AdRewad();
+                    break;
+            }
+        });
     }
     public void HandleRewardedAdFailedToLoad(object sender, AdErrorEventArgs args)
     {
         print("HandleRewardedAdFailedToLoad event received with message: " + args.Message);
         // Waits 4 before retrying the load. The tick disposes its own timer so that each failure
-        // triggers only one retry.
-        Singleton<TimerManager>.Instance.Schedule(4, delegate (Timer timer)
+        // triggers only one retry. The timer is scheduled on the main thread, which runs the timers.
+        MobileAdsEventExecutor.ExecuteInUpdate(() =>
         {
-            Singleton<TimerManager>.Instance.Dispose(timer.onTimerTick);
-            // Skips the retry if an ad has loaded in the meantime.
-            if (!this.rewardedAd.IsLoaded())
+            Singleton<TimerManager>.Instance.Schedule(4, delegate (Timer timer)
             {
-                this.CreateAndLoadRewardedAd();
-            }
-        }, true);
+                Singleton<TimerManager>.Instance.Dispose(timer.onTimerTick);
+                // Skips the retry if an ad has loaded in the meantime.
+                if (!this.rewardedAd.IsLoaded())
+                {
+                    this.CreateAndLoadRewardedAd();
+                }
+            }, true);
+        });
     }
 
     public void HandleRewardedAdLoaded(object sender, EventArgs args)

@@ -16,6 +16,9 @@ public class AdsTests
         int gold = Data.GetGold();
         GoldMovieUI.Instance.Open();
         TestGame.Tap("GoldMovieUI/info/ok");
+        // The SDK reports the reward off the main thread; the game hands it to the next frame.
+        Assert.Equal(gold, Data.GetGold());
+        TestGame.Run(TestGame.Frame);
         Assert.Equal(gold + 1000, Data.GetGold());
         Assert.False(TestGame.IsShown("GoldMovieUI"));
         TestGame.Restart();
@@ -32,6 +35,7 @@ public class AdsTests
         Assert.Equal(DataManager.Instance.GetHeroConfig(10).Name, TestGame.Label("HeroInfoUI/info/name"));
         Assert.False(Data.BHaveHero(10));
         TestGame.Tap("HeroInfoUI/info/choice");
+        TestGame.Run(TestGame.Frame);
         Assert.True(Data.BHaveHero(10));
         Assert.Equal(Language.GetLanguage(Language.jiesuochenggong), TestGame.LastPop());
         Assert.True(TestGame.IsShown("HeroInfoUI/info/up"));
@@ -45,6 +49,7 @@ public class AdsTests
         TestGame.Tap("MainUI/gold/add");
         int gold = Data.GetGold();
         TestGame.Tap("BuyGoldUI/info/99/ok");
+        TestGame.Run(TestGame.Frame);
         Assert.Equal(gold + 1000, Data.GetGold());
 
         TestGame.Tap("BuyGoldUI/info/0/ok");
@@ -70,6 +75,7 @@ public class AdsTests
         RewardedAd.FailNextLoadForTest();
         GoldMovieUI.Instance.Open();
         TestGame.Tap("GoldMovieUI/info/ok");
+        TestGame.Run(TestGame.Frame);
         Assert.Equal(gold + 1000, Data.GetGold());
 
         GoldMovieUI.Instance.Open();
@@ -81,6 +87,7 @@ public class AdsTests
         Assert.Equal(gold + 1000, Data.GetGold());
         TestGame.Run(1f);
         TestGame.Tap("GoldMovieUI/info/ok");
+        TestGame.Run(TestGame.Frame);
         Assert.Equal(gold + 2000, Data.GetGold());
     }
 
