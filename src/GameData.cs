@@ -312,8 +312,8 @@ public class GameData:Singleton<GameData>
         FileStream stream = new FileStream(fileFullPath, FileMode.Create);
 
         BinaryWriter writer = new BinaryWriter(stream);
-        // The offset is written first and gold is written as its real amount; Load subtracts the
-        // offset again.
+        // The offset is written first and gold (and, last, diamonds) as the real amount; Load
+        // subtracts the offset again.
         writer.Write(baseRandom);
         writer.Write(GetGold());
 
@@ -341,6 +341,7 @@ public class GameData:Singleton<GameData>
         writer.Write(TeachID);
 
         writer.Write(Level);
+        writer.Write(GetDiamond());
         writer.Close();
         stream.Close();
     }
@@ -410,6 +411,8 @@ public class GameData:Singleton<GameData>
         TeachID = reader.ReadInt32();
 
         Level = reader.ReadInt32();
+        // Saves written before the diamonds were kept end here and load with none.
+        diamond = (stream.Position < stream.Length ? reader.ReadInt32() : 0) - baseRandom;
         reader.Close();
         stream.Close();
     }

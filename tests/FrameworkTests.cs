@@ -12,6 +12,7 @@ public class FrameworkTests
         TestGame.Start();
         GameData data = Singleton<GameData>.Instance;
         data.AddGold(1234);
+        data.AddDiamond(30);
         data.AddHero(5);
         data.GetHeroData(5).Level = 3;
         data.GetHeroData(5).SetScore(88);
@@ -28,6 +29,7 @@ public class FrameworkTests
         TestGame.Restart();
         data = Singleton<GameData>.Instance;
         Assert.Equal(1234, data.GetGold());
+        Assert.Equal(30, data.GetDiamond());
         Assert.Equal(new[] { 1, 5 }, data.GetMyHeros().Select(h => h.ID));
         Assert.Equal(3, data.GetHeroData(5).Level);
         Assert.Equal(88, data.GetHeroData(5).Score);
