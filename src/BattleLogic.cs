@@ -1243,6 +1243,7 @@ public class BattleLogic : Singleton<BattleLogic>
                            CardBase card = GetCardBase(choiceIndex);
                            if (card.cardType == ECardType.ECard_monster)
                            {
+                               lastClickCard = null;
                                DoHeroChoice(choiceIndex);
                                return;
                            }

@@ -520,6 +520,28 @@ public class BattleTests
     }
 
     [Fact]
+    public void Job4_AMonsterTappedDuringAMoveIsShotOnceWhenChoiceOpens()
+    {
+        // TieJiang: the spent bow gives way to the spare bow, which must not shoot on its own.
+        Battle(HeroOf(EHeroSkillType.EHSkill_TieJiang));
+        EmptyBoard();
+        Put(3, ECardType.ECard_weapon, 5, 409);
+        Pick(3);
+        Put(3, ECardType.ECard_weapon, 4, 409);
+        Pick(3);
+        CardBase far = Put(10, ECardType.ECard_monster, 9, 600);
+        Put(3, ECardType.ECard_gold, 1);
+        Put(8, ECardType.ECard_null, 5);
+        Tap(At(3).cardobj);
+        Tap(far.cardobj);
+        TestGame.Run(2f);
+        Assert.Equal(4, far.Att);
+        Assert.Equal(4, Hero.Att);
+        Pick(3);
+        Assert.Equal(4, far.Att);
+    }
+
+    [Fact]
     public void Job4_HeroKinds_GoldDoubleXixueguiFangshiJianciAndImmunities()
     {
         Battle(HeroOf(EHeroSkillType.EHSkill_GoldDouble));
