@@ -8,6 +8,7 @@ public class Monster : CardBase
 {
 
     bool bShowzhizhu = true;
+    int zhizhuAtt;
     string huoChixuEffect = "huoyan_chixu_effectpkg";
     public Monster(int id, int _pos)
         : base(ECardType.ECard_monster, _pos)
@@ -97,7 +98,7 @@ public class Monster : CardBase
 
     /// <summary>
     /// With hero Att above 0 the spider drops to 1 and hides its overlay; otherwise it goes back to
-    /// lastAtt and shows it. bShowzhizhu keeps each animation from replaying.
+    /// the value it had before that and shows it. bShowzhizhu keeps each animation from replaying.
     /// </summary>
     public void CheckEquip()
     {
@@ -112,6 +113,10 @@ public class Monster : CardBase
         }
         if (Singleton<BattleLogic>.Instance.hero.Att > 0)
         {
+            if (bShowzhizhu)
+            {
+                zhizhuAtt = Att;
+            }
             Att = 1;
             if (bShowzhizhu)
             {
@@ -135,11 +140,10 @@ public class Monster : CardBase
         }
         else
         {
-            // lastAtt holds the value from before the drop to 1, because RefreshInfo is only
-            // called while bShowzhizhu is true.
-            Att = lastAtt;
+            // A hidden spider gets back the value it had before the drop to 1.
             if (!bShowzhizhu)
             {
+                Att = zhizhuAtt;
                 bShowzhizhu = true;
                 var alpha = cardobj.transform.Find("info/zhizhu").GetComponent<TweenAlpha>();
                 alpha.from = 0;

@@ -716,9 +716,14 @@ public class BattleTests
         Pick(3);
         Put(3, ECardType.ECard_weapon, 6, 400);
         Pick(3);
+        // A spider drops to 1 while the hero is armed and gets its own value back after the sale.
+        CardBase spider = Put(7, ECardType.ECard_monster, 7, 617);
+        TestGame.Run(0.5f);
+        Assert.Equal(1, spider.Att);
         int gold = Data.GetGold();
         TestGame.Tap("BattleUI/bottom/sell");
         TestGame.Run(2f);
+        Assert.Equal(7, spider.Att);
         Assert.Equal(gold + 6, Data.GetGold());
         // A plain sword also heals by its power.
         Assert.Equal(12 + 6, Hero.HP);
