@@ -55,7 +55,8 @@ public class AdmobManager : MonoBehaviour
         // Stored before showing because the reward callback arrives later and reads it. Every
         // value currently takes the default branch.
         this.adtype = type;
-        if (this.rewardedAd.IsLoaded())
+        // No ad exists yet until the SDK has finished initializing.
+        if (this.rewardedAd != null && this.rewardedAd.IsLoaded())
         {
             this.rewardedAd.Show();
             return true;

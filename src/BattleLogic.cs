@@ -2589,10 +2589,10 @@ public class BattleLogic : Singleton<BattleLogic>
 				}
 				penhuoEffect(huo,(EFaceType)index);
 				
-				index=(int)huo.faceType+1;
-				if(index>3)
+				index=(int)huo.faceType-1;
+				if(index<0)
 				{
-					index=0;
+					index=3;
 				}
 				penhuoEffect(huo,(EFaceType)index);
 			}

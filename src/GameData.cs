@@ -309,7 +309,7 @@ public class GameData:Singleton<GameData>
     {
         //保存到文件
         string fileFullPath = FilePath.GetDataFilePath(FileName,false);
-        FileStream stream = new FileStream(fileFullPath, FileMode.Create);
+        using FileStream stream = new FileStream(fileFullPath, FileMode.Create);
 
         BinaryWriter writer = new BinaryWriter(stream);
         // The offset is written first and gold (and, last, diamonds) as the real amount; Load
@@ -361,7 +361,7 @@ public class GameData:Singleton<GameData>
     {
         string fileFullPath = FilePath.GetDataFilePath(FileName,false);
         // FileMode.Open throws if the file is absent; check BHaveSave first.
-        FileStream stream = new FileStream(fileFullPath, FileMode.Open, FileAccess.Read);
+        using FileStream stream = new FileStream(fileFullPath, FileMode.Open, FileAccess.Read);
 
         BinaryReader reader = new BinaryReader(stream);
         // A file shorter than this layout makes the reader throw EndOfStreamException.

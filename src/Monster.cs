@@ -246,7 +246,7 @@ public class Monster : CardBase
         }
         bWeaponAttack = true;
 
-        if (Att > 0 && monsterType == EMonsterType.EMType_pahuo)
+        if (Att > 1 && monsterType == EMonsterType.EMType_pahuo)
         {
             //点燃
             State = EAiState.AState_huo;
