@@ -4,7 +4,7 @@ using GoogleMobileAds.Api;
 using UnityEngine;
 using Xunit;
 
-// Issue 6: rewarded ads, the gold shop's purchase, pause and quit. (The revive is in BattleTests.)
+// Rewarded ads, the gold shop's purchase, pause and quit. (The revive is in BattleTests.)
 public class AdsTests
 {
     static GameData Data { get { return Singleton<GameData>.Instance; } }

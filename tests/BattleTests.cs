@@ -4,7 +4,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-// Issue 5: battles reached as the stage select does; boards set up with BattleLogic.ChangeCard
+// Battles reached as the stage select does; boards set up with BattleLogic.ChangeCard
 // (cards ChangeCard cannot make are put in the board's list directly).
 public class BattleTests
 {
@@ -97,7 +97,7 @@ public class BattleTests
     }
 
     [Fact]
-    public void Job1_BattleStartsWithTenCardsTheHeroTheSkillsAndTheTutorialOnce()
+    public void BattleStartsWithTenCardsTheHeroTheSkillsAndTheTutorialOnce()
     {
         Battle(1, true, () => Data.GetHeroData(1).Level = 3);
         Assert.Equal(10, Cards.Count);
@@ -133,7 +133,7 @@ public class BattleTests
     }
 
     [Fact]
-    public void Job2_PickingInReachMovesTheHeroDropsTheColumnRefillsAndRunsTheRound()
+    public void PickingInReachMovesTheHeroDropsTheColumnRefillsAndRunsTheRound()
     {
         Battle();
         EmptyBoard();
@@ -181,7 +181,7 @@ public class BattleTests
     }
 
     [Fact]
-    public void Job3_MonstersUnarmedAndArmed_WeaponsTakenOrRefused()
+    public void MonstersUnarmedAndArmed_WeaponsTakenOrRefused()
     {
         Battle();
         EmptyBoard();
@@ -233,7 +233,7 @@ public class BattleTests
     }
 
     [Fact]
-    public void Job3_GoldGemsCureAndPoison()
+    public void GoldGemsCureAndPoison()
     {
         Battle();
         EmptyBoard();
@@ -281,7 +281,7 @@ public class BattleTests
     }
 
     [Fact]
-    public void Job3_SpikesTrapAndFlamerHurtByTheirFacing()
+    public void SpikesTrapAndFlamerHurtByTheirFacing()
     {
         Battle();
         EmptyBoard();
@@ -329,7 +329,7 @@ public class BattleTests
     }
 
     [Fact]
-    public void Job3_BombAndDynamiteGoOff_DynamiteHitsOnce()
+    public void BombAndDynamiteGoOff_DynamiteHitsOnce()
     {
         Battle();
         EmptyBoard();
@@ -365,7 +365,7 @@ public class BattleTests
     }
 
     [Fact]
-    public void Job3_BoxesShufflePortalGoldMine()
+    public void BoxesShufflePortalGoldMine()
     {
         Battle();
         EmptyBoard();
@@ -414,7 +414,7 @@ public class BattleTests
     }
 
     [Fact]
-    public void Job3_SkillCardsHeldAndPlayed()
+    public void SkillCardsHeldAndPlayed()
     {
         Battle();
         EmptyBoard();
@@ -467,7 +467,7 @@ public class BattleTests
     }
 
     [Fact]
-    public void Job4_HeroKinds_DaozeiLierenTieJiang()
+    public void HeroKinds_DaozeiLierenTieJiang()
     {
         // Daozei opens far boxes; the plain hero cannot reach them.
         Battle(HeroOf(EHeroSkillType.EHSkill_Daozei));
@@ -520,7 +520,7 @@ public class BattleTests
     }
 
     [Fact]
-    public void Job4_AMonsterTappedDuringAMoveIsShotOnceWhenChoiceOpens()
+    public void AMonsterTappedDuringAMoveIsShotOnceWhenChoiceOpens()
     {
         // TieJiang: the spent bow gives way to the spare bow, which must not shoot on its own.
         Battle(HeroOf(EHeroSkillType.EHSkill_TieJiang));
@@ -542,7 +542,7 @@ public class BattleTests
     }
 
     [Fact]
-    public void Job4_HeroKinds_GoldDoubleXixueguiFangshiJianciAndImmunities()
+    public void HeroKinds_GoldDoubleXixueguiFangshiJianciAndImmunities()
     {
         Battle(HeroOf(EHeroSkillType.EHSkill_GoldDouble));
         Assert.Equal(2, TestGame.Find("BattleUI/cardskilllist").transform.childCount - 1);
@@ -603,7 +603,7 @@ public class BattleTests
     }
 
     [Fact]
-    public void Job5_SkillsCoolDownWithGoldCastAndRefill_LongPress()
+    public void SkillsCoolDownWithGoldCastAndRefill_LongPress()
     {
         // Level 5: power +4, energy -4; the cooldown skill 103 takes 1+4 more off the others.
         Battle(1, false, () =>
@@ -664,7 +664,7 @@ public class BattleTests
     }
 
     [Fact]
-    public void Job5_EachActiveSkillCasts()
+    public void EachActiveSkillCasts()
     {
         Battle(1, false, () =>
         {
@@ -708,7 +708,7 @@ public class BattleTests
     }
 
     [Fact]
-    public void Job6_SellingTheWeaponForGold()
+    public void SellingTheWeaponForGold()
     {
         Battle();
         EmptyBoard();
@@ -749,7 +749,7 @@ public class BattleTests
     }
 
     [Fact]
-    public void Job7_BackKeepsTheScore()
+    public void BackKeepsTheScore()
     {
         Battle();
         EmptyBoard();
@@ -769,7 +769,7 @@ public class BattleTests
     }
 
     [Fact]
-    public void Job7_DeathShowsTheScoreAgainstTheBest_ReviveThenNewRunThenClose()
+    public void DeathShowsTheScoreAgainstTheBest_ReviveThenNewRunThenClose()
     {
         Battle();
         EmptyBoard();

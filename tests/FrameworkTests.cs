@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Issue 3: the game's framework classes and its save file.
+// The game's framework classes and its save file.
 public class FrameworkTests
 {
     [Fact]

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// Issue 4: the menu panels, driven through their own buttons from the start menu.
+// The menu panels, driven through their own buttons from the start menu.
 public class MenuTests
 {
     static GameData Data { get { return Singleton<GameData>.Instance; } }
@@ -24,7 +24,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void Job1_StartMenuButtonsOpenPanelsThatCloseAgain()
+    public void StartMenuButtonsOpenPanelsThatCloseAgain()
     {
         StartMenu();
         Assert.Equal("新游戏", TestGame.Label("LoginUI/Grid/new"));
@@ -62,7 +62,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void Job2_StageSelect_OpenStartsBattle_LockedPops_ScoreUnlocksNext()
+    public void StageSelect_OpenStartsBattle_LockedPops_ScoreUnlocksNext()
     {
         StartMenu();
         List<HeroConfig> stages = DataManager.Instance.GetStageConfigList();
@@ -97,7 +97,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void Job3_Heroes()
+    public void Heroes()
     {
         StartMenu();
         List<HeroConfig> heroes = DataManager.Instance.GetHeroConfigList();
@@ -141,7 +141,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void Job4_Skills()
+    public void Skills()
     {
         StartMenu();
         List<HeroConfig> skills = DataManager.Instance.GetSkillConfigList();
@@ -186,7 +186,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void Job5_AchievementsNineEntries_ReachedMasked()
+    public void AchievementsNineEntries_ReachedMasked()
     {
         StartMenu();
         Data.Chengjiu[0] = Data.ChengjiuLimitNum[0];
@@ -204,7 +204,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void Job6_SettingsSwitchesKept_LanguageRelabels()
+    public void SettingsSwitchesKept_LanguageRelabels()
     {
         StartMenu();
         TestGame.Tap("LoginUI/info/setting");
@@ -246,7 +246,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void Job7_GoldBarFollowsGold_AddGoldOpensShop()
+    public void GoldBarFollowsGold_AddGoldOpensShop()
     {
         StartMenu();
         Assert.Equal("0", TestGame.Label("MainUI/gold/num"));

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Issue 2: the start object opens the start menu with the gold readout.
+// The start object opens the start menu with the gold readout.
 public class StartTests
 {
     [Fact]
