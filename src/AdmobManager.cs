@@ -76,7 +76,7 @@ public class AdmobManager : MonoBehaviour
             switch (this.adtype)
             {
                 default:
-                    CyritecInterface.GetInstance().AdRewad();
+                    CyritecInterface.GetInstance().AdReward();
                     break;
             }
         });

@@ -14,7 +14,7 @@ public class BattleLogic : Singleton<BattleLogic>
 
 	   private int[]  faceangle1={0,-90,-180,90};
 
-	   public Transform EffectPatent;
+	   public Transform EffectParent;
 
 		public EBattleState  battleState=EBattleState.EBattle_choice;
 
@@ -78,7 +78,7 @@ public class BattleLogic : Singleton<BattleLogic>
 			cardObjList.Clear();
 			cardList.Clear();
 
-			EffectPatent=GameObject.Find("UIRoot_uipkg/Camera/EffectObject").transform;
+			EffectParent=GameObject.Find("UIRoot_uipkg/Camera/EffectObject").transform;
 
 			InitSceneData();
 
@@ -197,8 +197,8 @@ public class BattleLogic : Singleton<BattleLogic>
                     AddCardSkill(templist[i],null);
                 }
 
-                Singleton<TimerManager>.Instance.Schedule(0.5f,delegate(Timer timer11) {
-                    Singleton<TimerManager>.Instance.Dispose(timer11.onTimerTick);
+                Singleton<TimerManager>.Instance.Schedule(0.5f,delegate(Timer timer) {
+                    Singleton<TimerManager>.Instance.Dispose(timer.onTimerTick);
                     PopWordUI.Instance.Pop(Language.GetLanguage(Language.jixutiaozhan),Color.green);
                                        
                 });
@@ -397,7 +397,7 @@ public class BattleLogic : Singleton<BattleLogic>
 			UnityEngine.Object objLib = Singleton<ResourceManager>.Instance.GetResource(resourcepath);
 
 				GameObject obj = GameObject.Instantiate(objLib) as GameObject;
-				obj.transform.parent=EffectPatent;
+				obj.transform.parent=EffectParent;
 				obj.transform.localScale=Vector3.one;
 				obj.transform.localPosition=startpos;
 
@@ -438,8 +438,8 @@ public class BattleLogic : Singleton<BattleLogic>
 			int gin=Convert.ToInt32(b);
 			gold+=gin;
 
-			Singleton<TimerManager>.Instance.Schedule(0.3f,delegate(Timer timer11) {
-						Singleton<TimerManager>.Instance.Dispose(timer11.onTimerTick);
+			Singleton<TimerManager>.Instance.Schedule(0.3f,delegate(Timer timer) {
+						Singleton<TimerManager>.Instance.Dispose(timer.onTimerTick);
 					
 
 			goldLabel.text=gold+"";
@@ -594,15 +594,15 @@ public class BattleLogic : Singleton<BattleLogic>
 			// percent chance of another card.
 			if(cardList.Count>6)
 			{
-				int monsought=0;
+				int monsterNum=0;
 				for(int i=0;i<cardList.Count;i++)
 				{
 					if(cardList[i].cardType==ECardType.ECard_monster&&cardList[i].Att>1)
 					{
-						monsought++;
+						monsterNum++;
 					}
 				}
-				if(monsought<4)  
+				if(monsterNum<4)  
 				{
 				int rand=BattleFuncion.GetRandom(0,100);
 
@@ -611,7 +611,7 @@ public class BattleLogic : Singleton<BattleLogic>
 			          return CreateMonster(pos);
 				   }
 				}
-				else if(monsought>=6)
+				else if(monsterNum>=6)
 				{
 					int rand=BattleFuncion.GetRandom(0,100);
 					
@@ -802,17 +802,17 @@ public class BattleLogic : Singleton<BattleLogic>
 		public CardBase CreateMonster(int pos)
 		{
 			
-			int monsought=0;
+			int monsterNum=0;
 			for(int i=0;i<cardList.Count;i++)
 			{
 				if(cardList[i].cardType==ECardType.ECard_monster&&cardList[i].Att>1)
 				{
-					monsought++;
+					monsterNum++;
 				}
 			}
 			// With five or more strong monsters already on the board, 60 percent of the time
 			// another card is made instead.
-			if(monsought>=5)  
+			if(monsterNum>=5)  
 			{
 				int rand=BattleFuncion.GetRandom(0,100);
 				
@@ -1745,14 +1745,14 @@ public class BattleLogic : Singleton<BattleLogic>
 					}
 					else
 					{
-						int decVlaue=hero.HP;
-                        if (DecHeroHp(decVlaue))
+						int decValue=hero.HP;
+                        if (DecHeroHp(decValue))
 						{
 							return ;
 						}
 						else
 						{
-							m.Att-=decVlaue;
+							m.Att-=decValue;
 						}
 					}
 					m.AttackEffect();
@@ -2053,7 +2053,7 @@ public class BattleLogic : Singleton<BattleLogic>
 
 			if(checkeffect)
 			{
-				hero.weapon.ShowAttackEffeect(m);
+				hero.weapon.ShowAttackEffect(m);
 			}
 
 			if(m.Att<=0)
@@ -2097,7 +2097,7 @@ public class BattleLogic : Singleton<BattleLogic>
 				{
 					Monster m1=card as Monster;
 					m1.WeaponAttack(hero.weapon,att);
-					hero.weapon.ShowAttackEffeect(m1);
+					hero.weapon.ShowAttackEffect(m1);
 					if(m1.Att==0)
 					{
 						GameData.Instance.AddKillMonster();
@@ -2130,7 +2130,7 @@ public class BattleLogic : Singleton<BattleLogic>
 					{
 						card.Att-=att;
 						card.bWeaponAttack=true;
-						hero.weapon.ShowAttackEffeect(card);
+						hero.weapon.ShowAttackEffect(card);
 					}
 				}
 				else if(card.cardType==ECardType.ECard_weapon)
@@ -2150,7 +2150,7 @@ public class BattleLogic : Singleton<BattleLogic>
 						{
 							w.Att-=att;
 							w.RefreshInfo();
-							hero.weapon.ShowAttackEffeect(card);
+							hero.weapon.ShowAttackEffect(card);
 						}
 					}
 					else if(hero.weapon.WeaponType==EWeaponType.EWeaponType_magic_blue)
@@ -2165,7 +2165,7 @@ public class BattleLogic : Singleton<BattleLogic>
 						{
 							w.Att-=att;
 							w.RefreshInfo();
-							hero.weapon.ShowAttackEffeect(card);
+							hero.weapon.ShowAttackEffect(card);
 						}						
 					}
 					else
@@ -2174,7 +2174,7 @@ public class BattleLogic : Singleton<BattleLogic>
 						{
 							w.Att-=att;
 							w.RefreshInfo();
-							hero.weapon.ShowAttackEffeect(card);
+							hero.weapon.ShowAttackEffect(card);
 						}
 					}
 				}
@@ -2199,7 +2199,7 @@ public class BattleLogic : Singleton<BattleLogic>
 						{
 							Monster m1=card as Monster;
 							m1.WeaponAttack(hero.weapon,att);
-							hero.weapon.ShowAttackEffeect(m1);
+							hero.weapon.ShowAttackEffect(m1);
 							if(m1.Att==0)
 							{
 								GameData.Instance.AddKillMonster();
@@ -2214,7 +2214,7 @@ public class BattleLogic : Singleton<BattleLogic>
 						{
 							Monster m1=card as Monster;
 							m1.WeaponAttack(hero.weapon,att);
-							hero.weapon.ShowAttackEffeect(m1);
+							hero.weapon.ShowAttackEffect(m1);
 							if(m1.Att==0)
 							{
 								GameData.Instance.AddKillMonster();
@@ -2257,8 +2257,8 @@ public class BattleLogic : Singleton<BattleLogic>
 			
 			ChangeState(EBattleState.EBattle_Xipai);
 
-			Singleton<TimerManager>.Instance.Schedule(0.25f,delegate(Timer timer11) {
-						Singleton<TimerManager>.Instance.Dispose(timer11.onTimerTick);
+			Singleton<TimerManager>.Instance.Schedule(0.25f,delegate(Timer timer) {
+						Singleton<TimerManager>.Instance.Dispose(timer.onTimerTick);
 
 			for(int j=0;j<15;j++)
 			{
@@ -2295,8 +2295,8 @@ public class BattleLogic : Singleton<BattleLogic>
 			ChangeState(EBattleState.EBattle_Xipai);
 			
 
-			Singleton<TimerManager>.Instance.Schedule(0.25f,delegate(Timer timer11) {
-						Singleton<TimerManager>.Instance.Dispose(timer11.onTimerTick);
+			Singleton<TimerManager>.Instance.Schedule(0.25f,delegate(Timer timer) {
+						Singleton<TimerManager>.Instance.Dispose(timer.onTimerTick);
 			
 			for(int j=0;j<cardList.Count;j++)
 			{
@@ -2409,19 +2409,19 @@ public class BattleLogic : Singleton<BattleLogic>
 			{
 				if(face==EFaceType.EFace_right)
 				{
-					if(pos!=5&&pos!=10) PenhuoqiChcek(huo,pos+1,true);
+					if(pos!=5&&pos!=10) PenhuoqiCheckPos(huo,pos+1,true);
 				}
 				else if(face==EFaceType.EFace_down)
 				{
-					if(pos>5) PenhuoqiChcek(huo,pos-5,true);
+					if(pos>5) PenhuoqiCheckPos(huo,pos-5,true);
 				}
 				else if(face==EFaceType.EFace_left)
 				{
-					if(pos!=1&&pos!=6) PenhuoqiChcek(huo,pos-1,true);
+					if(pos!=1&&pos!=6) PenhuoqiCheckPos(huo,pos-1,true);
 				}
 				else if(face==EFaceType.EFace_up)
 				{
-					if(pos<6) PenhuoqiChcek(huo,pos+5,true);
+					if(pos<6) PenhuoqiCheckPos(huo,pos+5,true);
 				}
 			}
 			else if(huo.outType==EOutType.EOut_2)
@@ -2430,14 +2430,14 @@ public class BattleLogic : Singleton<BattleLogic>
 				{
 					// The right of slot 5 and the left of slot 6 would wrap into the other row, so
 					// they are skipped. Slots 0 and 11 find no card and are ignored by
-					// PenhuoqiChcek.
-					if(pos!=5) PenhuoqiChcek(huo,pos+1,true);
-					if(pos!=6) PenhuoqiChcek(huo,pos-1,true);
+					// PenhuoqiCheckPos.
+					if(pos!=5) PenhuoqiCheckPos(huo,pos+1,true);
+					if(pos!=6) PenhuoqiCheckPos(huo,pos-1,true);
 				}
 				else if(face==EFaceType.EFace_down||face==EFaceType.EFace_up)
 				{
-					if(pos<=5) PenhuoqiChcek(huo,pos+5,true);
-					else PenhuoqiChcek(huo,pos-5,true);
+					if(pos<=5) PenhuoqiCheckPos(huo,pos+5,true);
+					else PenhuoqiCheckPos(huo,pos-5,true);
 				}
 			}
 			else if(huo.outType==EOutType.EOut_3)
@@ -2446,106 +2446,106 @@ public class BattleLogic : Singleton<BattleLogic>
 				{
 					if(pos<5)
 					{
-						PenhuoqiChcek(huo,pos+1,true);
-						PenhuoqiChcek(huo,pos+5,true);
+						PenhuoqiCheckPos(huo,pos+1,true);
+						PenhuoqiCheckPos(huo,pos+5,true);
 					}
 					else if(pos==5)
 					{
-						PenhuoqiChcek(huo,pos+5,true);
+						PenhuoqiCheckPos(huo,pos+5,true);
 					}
 					else if(pos<10)
 					{
-						PenhuoqiChcek(huo,pos+1,true);
-						PenhuoqiChcek(huo,pos-5,true);
+						PenhuoqiCheckPos(huo,pos+1,true);
+						PenhuoqiCheckPos(huo,pos-5,true);
 					}
 					else if(pos==10)
 					{
-						PenhuoqiChcek(huo,pos-5,true);
+						PenhuoqiCheckPos(huo,pos-5,true);
 					}
 				}
 				else if(face==EFaceType.EFace_down)
 				{
 					if(pos==1)
 					{
-						PenhuoqiChcek(huo,pos+1,true);
+						PenhuoqiCheckPos(huo,pos+1,true);
 					}
 					else if(pos<5)
 					{
-						PenhuoqiChcek(huo,pos+1,true);
-						PenhuoqiChcek(huo,pos-1,true);
+						PenhuoqiCheckPos(huo,pos+1,true);
+						PenhuoqiCheckPos(huo,pos-1,true);
 					}
 					else if(pos==5)
 					{
-						PenhuoqiChcek(huo,pos-1,true);
+						PenhuoqiCheckPos(huo,pos-1,true);
 					}
 					else if(pos==6)
 					{
-						PenhuoqiChcek(huo,pos+1,true);
-						PenhuoqiChcek(huo,pos-5,true);
+						PenhuoqiCheckPos(huo,pos+1,true);
+						PenhuoqiCheckPos(huo,pos-5,true);
 					}
 					else if(pos<10)
 					{
-						PenhuoqiChcek(huo,pos-5,true);
-						PenhuoqiChcek(huo,pos-1,true);
-						PenhuoqiChcek(huo,pos+1,true);
+						PenhuoqiCheckPos(huo,pos-5,true);
+						PenhuoqiCheckPos(huo,pos-1,true);
+						PenhuoqiCheckPos(huo,pos+1,true);
 					}
 					else if(pos==10)
 					{
-						PenhuoqiChcek(huo,pos-5,true);
-						PenhuoqiChcek(huo,pos-1,true);
+						PenhuoqiCheckPos(huo,pos-5,true);
+						PenhuoqiCheckPos(huo,pos-1,true);
 					}
 				}
 				else if(face==EFaceType.EFace_left)
 				{
 					if(pos==1)
 					{
-						PenhuoqiChcek(huo,pos+5,true);
+						PenhuoqiCheckPos(huo,pos+5,true);
 					}
 					else if(pos<=5)
 					{
-						PenhuoqiChcek(huo,pos+5,true);
-						PenhuoqiChcek(huo,pos-1,true);
+						PenhuoqiCheckPos(huo,pos+5,true);
+						PenhuoqiCheckPos(huo,pos-1,true);
 					}
 					else if(pos==6)
 					{
-						PenhuoqiChcek(huo,pos-5,true);
+						PenhuoqiCheckPos(huo,pos-5,true);
 					}
 					else if(pos<=10)
 					{
-						PenhuoqiChcek(huo,pos-5,true);
-						PenhuoqiChcek(huo,pos-1,true);
+						PenhuoqiCheckPos(huo,pos-5,true);
+						PenhuoqiCheckPos(huo,pos-1,true);
 					}
 				}
 				else if(face==EFaceType.EFace_up)
 				{
 					if(pos==1)
 					{
-						PenhuoqiChcek(huo,pos+5,true);
-						PenhuoqiChcek(huo,pos+1,true);
+						PenhuoqiCheckPos(huo,pos+5,true);
+						PenhuoqiCheckPos(huo,pos+1,true);
 					}
 					else if(pos<5)
 					{
-						PenhuoqiChcek(huo,pos+5,true);
-						PenhuoqiChcek(huo,pos-1,true);
-						PenhuoqiChcek(huo,pos+1,true);
+						PenhuoqiCheckPos(huo,pos+5,true);
+						PenhuoqiCheckPos(huo,pos-1,true);
+						PenhuoqiCheckPos(huo,pos+1,true);
 					}
 					else if(pos==5)
 					{
-						PenhuoqiChcek(huo,pos+5,true);
-						PenhuoqiChcek(huo,pos-1,true);
+						PenhuoqiCheckPos(huo,pos+5,true);
+						PenhuoqiCheckPos(huo,pos-1,true);
 					}
 					else if(pos==6)
 					{
-						PenhuoqiChcek(huo,pos+1,true);
+						PenhuoqiCheckPos(huo,pos+1,true);
 					}
 					else if(pos<10)
 					{
-						PenhuoqiChcek(huo,pos+1,true);
-						PenhuoqiChcek(huo,pos-1,true);
+						PenhuoqiCheckPos(huo,pos+1,true);
+						PenhuoqiCheckPos(huo,pos-1,true);
 					}
 					else if(pos==10)
 					{
-						PenhuoqiChcek(huo,pos-1,true);
+						PenhuoqiCheckPos(huo,pos-1,true);
 					}
 				}
 			}
@@ -2601,7 +2601,7 @@ public class BattleLogic : Singleton<BattleLogic>
 		{
 
 			// faceangle1 turns the face index into the effect's z rotation.
-			BattleFuncion.ShowEffect("penhuo_effectpkg",Singleton<BattleLogic>.Instance.EffectPatent,huo.cardobj.transform.localPosition, new Vector3(0,0,faceangle1[(int)face]), false, 1);
+			BattleFuncion.ShowEffect("penhuo_effectpkg",Singleton<BattleLogic>.Instance.EffectParent,huo.cardobj.transform.localPosition, new Vector3(0,0,faceangle1[(int)face]), false, 1);
 				
 		}
 
@@ -2627,35 +2627,35 @@ public class BattleLogic : Singleton<BattleLogic>
             }
             if (zha.Pos == 1)
             {
-                PenhuoqiChcek(zha, zha.Pos + 1);
-                PenhuoqiChcek(zha, zha.Pos + 5);
+                PenhuoqiCheckPos(zha, zha.Pos + 1);
+                PenhuoqiCheckPos(zha, zha.Pos + 5);
             }
             else if (zha.Pos < 5)
             {
-                PenhuoqiChcek(zha, zha.Pos + 1);
-                PenhuoqiChcek(zha, zha.Pos + 5);
-                PenhuoqiChcek(zha, zha.Pos - 1);
+                PenhuoqiCheckPos(zha, zha.Pos + 1);
+                PenhuoqiCheckPos(zha, zha.Pos + 5);
+                PenhuoqiCheckPos(zha, zha.Pos - 1);
             }
             else if (zha.Pos == 5)
             {
-                PenhuoqiChcek(zha, zha.Pos + 5);
-                PenhuoqiChcek(zha, zha.Pos - 1);
+                PenhuoqiCheckPos(zha, zha.Pos + 5);
+                PenhuoqiCheckPos(zha, zha.Pos - 1);
             }
             else if (zha.Pos == 6)
             {
-                PenhuoqiChcek(zha, zha.Pos - 5);
-                PenhuoqiChcek(zha, zha.Pos + 1);
+                PenhuoqiCheckPos(zha, zha.Pos - 5);
+                PenhuoqiCheckPos(zha, zha.Pos + 1);
             }
             else if (zha.Pos < 10)
             {
-                PenhuoqiChcek(zha, zha.Pos - 5);
-                PenhuoqiChcek(zha, zha.Pos + 1);
-                PenhuoqiChcek(zha, zha.Pos - 1);
+                PenhuoqiCheckPos(zha, zha.Pos - 5);
+                PenhuoqiCheckPos(zha, zha.Pos + 1);
+                PenhuoqiCheckPos(zha, zha.Pos - 1);
             }
             else if (zha.Pos == 10)
             {
-                PenhuoqiChcek(zha, zha.Pos - 5);
-                PenhuoqiChcek(zha, zha.Pos - 1);
+                PenhuoqiCheckPos(zha, zha.Pos - 5);
+                PenhuoqiCheckPos(zha, zha.Pos - 1);
             }
             zha.Att = 0;
         }
@@ -2669,7 +2669,7 @@ public class BattleLogic : Singleton<BattleLogic>
             AudioTools.PlaySound("baozha_soundpkg", 1, 1);
             if (yao.Pos < 6)
             {
-                PenhuoqiChcek(yao, yao.Pos + 5);
+                PenhuoqiCheckPos(yao, yao.Pos + 5);
                 if (yao.Pos == heroPos&&heroData.SkillType!=EHeroSkillType.EHSkill_baozha_jianshe)
                 {
                     if (hero.weapon!=null&&hero.weapon.WeaponType==EWeaponType.EWeaponType_dunpai)
@@ -2686,7 +2686,7 @@ public class BattleLogic : Singleton<BattleLogic>
             }
             else
             {
-                PenhuoqiChcek(yao, yao.Pos - 5);
+                PenhuoqiCheckPos(yao, yao.Pos - 5);
                 if (yao.Pos - 5 == heroPos && heroData.SkillType != EHeroSkillType.EHSkill_baozha_jianshe)
                 {
                     if (hero.weapon!=null&&hero.weapon.WeaponType==EWeaponType.EWeaponType_dunpai)
@@ -2712,7 +2712,7 @@ public class BattleLogic : Singleton<BattleLogic>
 		/// Flames reach monsters through PenhuoqiAttack, while other sources subtract directly.
 		/// Fire weapons absorb flames. Types not listed here are untouched.
 		/// </summary>
-		private void PenhuoqiChcek(CardBase huo,int checkpos,bool bpenhuoqi=false)
+		private void PenhuoqiCheckPos(CardBase huo,int checkpos,bool bpenhuoqi=false)
 		{
 			
 			CardBase card=GetCardBase(checkpos);
@@ -2810,7 +2810,7 @@ public class BattleLogic : Singleton<BattleLogic>
 					cardList[i].bWeaponAttack=true;
 
 					Transform cardTrans=cardList[i].cardobj.transform;
-					BattleFuncion.ShowEffect("jineng_daji_effectpkg",Singleton<BattleLogic>.Instance.EffectPatent, Vector3.zero, Vector3.zero, false, 2,delegate(GameObject go) {
+					BattleFuncion.ShowEffect("jineng_daji_effectpkg",Singleton<BattleLogic>.Instance.EffectParent, Vector3.zero, Vector3.zero, false, 2,delegate(GameObject go) {
 					go.transform.localPosition=new Vector3(skill.obj.transform.localPosition.x,skill.obj.transform.parent.localPosition.y,0) ;
 						MoveToTarget mtt=go.GetComponent<MoveToTarget>();
 						if(mtt==null)
@@ -2822,8 +2822,8 @@ public class BattleLogic : Singleton<BattleLogic>
 
 					int index=i;
 
-					Singleton<TimerManager>.Instance.Schedule(0.15f,delegate(Timer timer11) {
-						Singleton<TimerManager>.Instance.Dispose(timer11.onTimerTick);
+					Singleton<TimerManager>.Instance.Schedule(0.15f,delegate(Timer timer) {
+						Singleton<TimerManager>.Instance.Dispose(timer.onTimerTick);
 
 						if(cardList[index]!=null&&cardList[index].cardobj!=null)
 						{
@@ -2888,8 +2888,8 @@ public class BattleLogic : Singleton<BattleLogic>
 			
 			BattleEndUI.Instance.Open(gold);
 
-				Singleton<TimerManager>.Instance.Schedule(0.3f,delegate(Timer timer11) {
-						Singleton<TimerManager>.Instance.Dispose(timer11.onTimerTick);
+				Singleton<TimerManager>.Instance.Schedule(0.3f,delegate(Timer endTimer) {
+						Singleton<TimerManager>.Instance.Dispose(endTimer.onTimerTick);
 
 			   BattleEnd();
 				});
@@ -3104,8 +3104,8 @@ public class BattleLogic : Singleton<BattleLogic>
 
 
 
-            HeroConfig hero = Singleton<DataManager>.Instance.GetHeroConfig(id);
-            BattleUI.Instance.mono.SetUITexture(item.transform.Find("Texture").GetComponent<UITexture>(), hero.Icon);
+            HeroConfig config = Singleton<DataManager>.Instance.GetHeroConfig(id);
+            BattleUI.Instance.mono.SetUITexture(item.transform.Find("Texture").GetComponent<UITexture>(), config.Icon);
             TweenScale ts1 = item.GetComponent<TweenScale>();
             ts1.from = Vector3.zero;
             ts1.to =Vector3.one;
@@ -3121,8 +3121,8 @@ public class BattleLogic : Singleton<BattleLogic>
                 tp.ResetToBeginning();
                 tp.PlayForward();
 
-         Singleton<TimerManager>.Instance.Schedule(0.3f,delegate(Timer timer11) {
-						Singleton<TimerManager>.Instance.Dispose(timer11.onTimerTick);
+         Singleton<TimerManager>.Instance.Schedule(0.3f,delegate(Timer timer) {
+						Singleton<TimerManager>.Instance.Dispose(timer.onTimerTick);
                transform.Find("skilleffect").gameObject.SetActive(false);
             });
             }
@@ -3182,13 +3182,13 @@ public class BattleLogic : Singleton<BattleLogic>
                     cardList.Remove(maxmonster);
                     
                     int pos=maxmonster.Pos;
-                    BattleFuncion.ShowEffect("daoju_bianyang_effectpkg",EffectPatent, maxmonster.cardobj.transform.localPosition, Vector3.zero, false, 1);
+                    BattleFuncion.ShowEffect("daoju_bianyang_effectpkg",EffectParent, maxmonster.cardobj.transform.localPosition, Vector3.zero, false, 1);
                     maxmonster = null;
 
 
 
-                    Singleton<TimerManager>.Instance.Schedule(0.25f,delegate(Timer timer11) {
-						Singleton<TimerManager>.Instance.Dispose(timer11.onTimerTick);
+                    Singleton<TimerManager>.Instance.Schedule(0.25f,delegate(Timer timer) {
+						Singleton<TimerManager>.Instance.Dispose(timer.onTimerTick);
 
                         CardBase newcard = new Monster(623, pos);
                         newcard.RefreshInfo();
@@ -3212,7 +3212,7 @@ public class BattleLogic : Singleton<BattleLogic>
                         {
                             m.ChangeZhongdu();
                         }
-                        BattleFuncion.ShowEffect("zhongdu_yici_effectpkg",EffectPatent, m.cardobj.transform.localPosition, Vector3.zero, false, 1);
+                        BattleFuncion.ShowEffect("zhongdu_yici_effectpkg",EffectParent, m.cardobj.transform.localPosition, Vector3.zero, false, 1);
                     }
                 }
                 effectTime = 0.3f;
@@ -3259,7 +3259,7 @@ public class BattleLogic : Singleton<BattleLogic>
                         ShakeEffect(clickcard);
                            tempList.RemoveAt(rand);
 
-                           BattleFuncion.ShowEffect("daoju_yunshishu_effectpkg",EffectPatent, clickcard.cardobj.transform.localPosition, Vector3.zero, false, 1);
+                           BattleFuncion.ShowEffect("daoju_yunshishu_effectpkg",EffectParent, clickcard.cardobj.transform.localPosition, Vector3.zero, false, 1);
                     }
                 }
                 AudioTools.PlaySound("huoqiu_soundpkg",1,1);
@@ -3295,8 +3295,8 @@ public class BattleLogic : Singleton<BattleLogic>
 
                     int pos=clickcard.Pos;
 
-                        Singleton<TimerManager>.Instance.Schedule(0.25f,delegate(Timer timer11) {
-						Singleton<TimerManager>.Instance.Dispose(timer11.onTimerTick);
+                        Singleton<TimerManager>.Instance.Schedule(0.25f,delegate(Timer timer) {
+						Singleton<TimerManager>.Instance.Dispose(timer.onTimerTick);
 
                     Gold newcard = new Gold(pos);
                     newcard.RefreshInfo();
@@ -3307,7 +3307,7 @@ public class BattleLogic : Singleton<BattleLogic>
 
                            tempList.RemoveAt(rand);
 
-                    BattleFuncion.ShowEffect("daoju_dianjin_effectpkg",EffectPatent, clickcard.cardobj.transform.localPosition, Vector3.zero, false, 1);
+                    BattleFuncion.ShowEffect("daoju_dianjin_effectpkg",EffectParent, clickcard.cardobj.transform.localPosition, Vector3.zero, false, 1);
                     }
                 }
                 
@@ -3343,8 +3343,8 @@ public class BattleLogic : Singleton<BattleLogic>
 
             transform.Find("tip").gameObject.SetActive(true);
 
-           Singleton<TimerManager>.Instance.Schedule(1,delegate(Timer timer11) {
-						Singleton<TimerManager>.Instance.Dispose(timer11.onTimerTick);
+           Singleton<TimerManager>.Instance.Schedule(1,delegate(Timer timer) {
+						Singleton<TimerManager>.Instance.Dispose(timer.onTimerTick);
               
             transform.Find("tip").gameObject.SetActive(false);
             });

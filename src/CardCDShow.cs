@@ -56,7 +56,7 @@ public class Zhadan : CardBase
         if (CD <= 0)
         {
             Singleton<BattleLogic>.Instance.ZhaDanCheck(this);
-            BattleFuncion.ShowEffect("baozha_si_effectpkg", Singleton<BattleLogic>.Instance.EffectPatent, cardobj.transform.localPosition, Vector3.zero, false, 1);
+            BattleFuncion.ShowEffect("baozha_si_effectpkg", Singleton<BattleLogic>.Instance.EffectParent, cardobj.transform.localPosition, Vector3.zero, false, 1);
         }
         return true;
     }
@@ -104,7 +104,7 @@ public class Zhayao : CardBase
         if (CD <= 0)
         {
             Singleton<BattleLogic>.Instance.ZhaYaoCheck(this);
-            BattleFuncion.ShowEffect("baozha_san_effectpkg", Singleton<BattleLogic>.Instance.EffectPatent, cardobj.transform.localPosition, Vector3.zero, false, 1);
+            BattleFuncion.ShowEffect("baozha_san_effectpkg", Singleton<BattleLogic>.Instance.EffectParent, cardobj.transform.localPosition, Vector3.zero, false, 1);
         }
         return true;
     }

@@ -49,7 +49,7 @@ public class ChengjiuUI : UILogicBase
                 // Shows progress as "current/limit", e.g. "3/10".
                 obj.transform.Find("num").gameObject.GetComponent<UILabel>().text = Singleton<GameData>.Instance.Chengjiu[i] + "/" + Singleton<GameData>.Instance.ChengjiuLimitNum[i];
             }
-            obj.transform.Find("desc").gameObject.GetComponent<UILabel>().text = Language.GetChegnjiuTip(i);
+            obj.transform.Find("desc").gameObject.GetComponent<UILabel>().text = Language.GetChengjiuTip(i);
         }
         // The template is hidden only after cloning, because each clone copies its active state.
         item.SetActive(false);

@@ -6,7 +6,7 @@ public enum EGTeCyriTecEventType
 }
 
 /// <summary>
-/// 广告与内购的桥：ShowMovie 记下类型去播激励视频，AdRewad 按记下的类型发奖励；Buy 向商店买金币包。
+/// 广告与内购的桥：ShowMovie 记下类型去播激励视频，AdReward 按记下的类型发奖励；Buy 向商店买金币包。
 /// </summary>
 public class CyritecInterface
 {
@@ -31,7 +31,7 @@ public class CyritecInterface
         }
     }
 
-    public void AdRewad()
+    public void AdReward()
     {
         switch (movieType)
         {

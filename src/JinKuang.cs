@@ -43,6 +43,6 @@ public class JinKuang : CardBase
 		if (CD == 0) {
 			Att = 0;
 		}
-		BattleFuncion.ShowEffect ("jinkuang_dianji_effectpkg", Singleton<BattleLogic>.Instance.EffectPatent, cardobj.transform.localPosition, Vector3.zero, false, 1f);
+		BattleFuncion.ShowEffect ("jinkuang_dianji_effectpkg", Singleton<BattleLogic>.Instance.EffectParent, cardobj.transform.localPosition, Vector3.zero, false, 1f);
 	}
 }

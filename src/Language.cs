@@ -253,7 +253,7 @@ public class Language
         return lt[Type];
     }
 
-    public static string GetChegnjiuTip(int id)
+    public static string GetChengjiuTip(int id)
     {
         return GetLanguage(chengjiu[id]);
     }

@@ -51,7 +51,7 @@ public class Monster : CardBase
             Singleton<GameEventMgr>.Instance.RegisterEvent(BattleConfig.Equip_change_event, OnEquipChange);
             bShowzhizhu = true;
             var newmodelTexture = modelTexture.Replace("_iconpkg", "a_iconpkg");
-            Singleton<ResourceManager>.Instance.CreateResource(newmodelTexture, delegate (int idss, object param)
+            Singleton<ResourceManager>.Instance.CreateResource(newmodelTexture, delegate (int resid, object param)
             {
                 Object itemOne = Singleton<ResourceManager>.Instance.GetResource(newmodelTexture);
                 cardobj.transform.Find("info/zhizhu").gameObject.GetComponent<UITexture>().mainTexture = itemOne as Texture;
@@ -563,9 +563,9 @@ public class Monster : CardBase
             }
             else if (monsterType == EMonsterType.EMType_Dun)
             {
-                var monster = Singleton<BattleLogic>.Instance.ChangeCard(Pos, ECardType.ECard_weapon, this, 410);
-                monster.Att = 1;
-                monster.RefreshInfo();
+                var weapon = Singleton<BattleLogic>.Instance.ChangeCard(Pos, ECardType.ECard_weapon, this, 410);
+                weapon.Att = 1;
+                weapon.RefreshInfo();
             }
             else
             {

@@ -54,33 +54,33 @@ public class Penhuoqi : CardBase
             return false;
         }
 
-        int oldindex = (int)faceType;
-        int old = oldindex;
-        oldindex = oldindex + 1;
-        if (oldindex > 3)
+        int index = (int)faceType;
+        int prev = index;
+        index = index + 1;
+        if (index > 3)
         {
-            oldindex = 0;
+            index = 0;
         }
-        faceType = (EFaceType)oldindex;
+        faceType = (EFaceType)index;
 
         var tran = cardobj.transform.Find("info/Texture");
         var tweenr = tran.gameObject.GetComponent<TweenRotation>();
 
         // The steps into index 3 and 0 use fixed angles that match faceangle1; the middle steps
         // use faceangle.
-        if (oldindex == 3)
+        if (index == 3)
         {
             tweenr.from = new Vector3(0, 0, 180);
             tweenr.to = new Vector3(0, 0, 90);
         }
-        else if (oldindex == 0)
+        else if (index == 0)
         {
             tweenr.from = new Vector3(0, 0, 90);
             tweenr.to = new Vector3(0, 0, 0);
         }
         else
         {
-            tweenr.from = new Vector3(0, 0, faceangle[old]);
+            tweenr.from = new Vector3(0, 0, faceangle[prev]);
             tweenr.to = new Vector3(0, 0, faceangle[(int)faceType]);
 
         }

@@ -92,12 +92,12 @@ public class Weapon : CardBase
     {
         DieEffect();
     }
-    public void ShowAttackEffeect(CardBase card)
+    public void ShowAttackEffect(CardBase card)
     {
         attackmonster = card;
         if (WeaponType == EWeaponType.EWeaponType_gongjian)
         {
-            BattleFuncion.ShowEffect("gongjian_guiji_effectpkg", Singleton<BattleLogic>.Instance.EffectPatent, Vector3.zero, Vector3.zero, false, 2, EffectObjBack);
+            BattleFuncion.ShowEffect("gongjian_guiji_effectpkg", Singleton<BattleLogic>.Instance.EffectParent, Vector3.zero, Vector3.zero, false, 2, EffectObjBack);
 
             float deltatime = 0.15f;
             // Cards after position 5 lie further from the hero, so the arrow's burst is held back
@@ -109,12 +109,12 @@ public class Weapon : CardBase
             Singleton<TimerManager>.Instance.Schedule(deltatime, delegate (Timer timer)
             {
                 Singleton<TimerManager>.Instance.Dispose(timer.onTimerTick);
-                BattleFuncion.ShowEffect("gongjian_baozha_effectpkg", Singleton<BattleLogic>.Instance.EffectPatent, card.cardobj.transform.localPosition, Vector3.zero, false, 1);
+                BattleFuncion.ShowEffect("gongjian_baozha_effectpkg", Singleton<BattleLogic>.Instance.EffectParent, card.cardobj.transform.localPosition, Vector3.zero, false, 1);
             });
         }
         else
         {
-            BattleFuncion.ShowEffect(effectstr, Singleton<BattleLogic>.Instance.EffectPatent, card.cardobj.transform.localPosition, Vector3.zero, false, 1);
+            BattleFuncion.ShowEffect(effectstr, Singleton<BattleLogic>.Instance.EffectParent, card.cardobj.transform.localPosition, Vector3.zero, false, 1);
         }
 
     }

@@ -199,7 +199,7 @@ public class MenuTests
         {
             Assert.False(grid.GetChild(i).Find("mask").gameObject.activeSelf);
             Assert.Equal(Data.Chengjiu[i] + "/" + Data.ChengjiuLimitNum[i], grid.GetChild(i).Find("num").GetComponent<UILabel>().text);
-            Assert.Equal(Language.GetChegnjiuTip(i), grid.GetChild(i).Find("desc").GetComponent<UILabel>().text);
+            Assert.Equal(Language.GetChengjiuTip(i), grid.GetChild(i).Find("desc").GetComponent<UILabel>().text);
         }
     }
 
