@@ -346,7 +346,7 @@ public class BattleLogic : Singleton<BattleLogic>
 
 			for(int i=0;i<GameData.Instance.SelectSkillList.Count;i++)
 			{
-				GameObject item= GameObject.Instantiate(skillobj) as GameObject ;
+				GameObject item= GameObject.Instantiate(skillobj);
 				item.transform.parent=grid;
 				item.transform.localScale=Vector3.one;
 				item.transform.localPosition=Vector3.zero;
@@ -394,9 +394,8 @@ public class BattleLogic : Singleton<BattleLogic>
 				resourcepath="hongbaoshi_feixing_effectpkg";
 			}
 			
-			UnityEngine.Object objLib = Singleton<ResourceManager>.Instance.GetResource(resourcepath);
 
-				GameObject obj = GameObject.Instantiate(objLib) as GameObject;
+				GameObject obj = GameObject.Instantiate(Singleton<ResourceManager>.Instance.GetResource(resourcepath)) as GameObject;
 				obj.transform.parent=EffectParent;
 				obj.transform.localScale=Vector3.one;
 				obj.transform.localPosition=startpos;
@@ -487,11 +486,9 @@ public class BattleLogic : Singleton<BattleLogic>
 		{
 			// Gold is stored as the stage and hero score, and gems toward the achievement, before
 			// End clears the board.
-			int tempgold=gold;
-     
 			Singleton<GameData>.Instance.ChengjiuHongbaoshiNum(hongbaoshiNum);
-			Singleton<GameData>.Instance.SetStageStore(CurrentStage,tempgold);
-            heroData.SetScore(tempgold);
+			Singleton<GameData>.Instance.SetStageStore(CurrentStage,gold);
+            heroData.SetScore(gold);
 			End();
 
 			BattleUI.Instance.Close();
@@ -515,9 +512,8 @@ public class BattleLogic : Singleton<BattleLogic>
 			if(gold>0)
 			{
 				
-			int tempgold=gold;
-			Singleton<GameData>.Instance.SetStageStore(CurrentStage,tempgold);
-                heroData.SetScore(tempgold);
+			Singleton<GameData>.Instance.SetStageStore(CurrentStage,gold);
+                heroData.SetScore(gold);
 
 				Singleton<GameData>.Instance.Save();
 			}
@@ -646,8 +642,7 @@ public class BattleLogic : Singleton<BattleLogic>
 				int rand=BattleFuncion.GetRandom(0,100);
 				if(rand<6)
 				{
-					Weapon w=new Weapon(406,pos);
-					return w;
+					return new Weapon(406,pos);
 				}
 			}
 			else if(heroData.SkillType==EHeroSkillType.EHSkill_Daozei||heroData.SkillType==EHeroSkillType.EHSkill_lieren)
@@ -655,8 +650,7 @@ public class BattleLogic : Singleton<BattleLogic>
 				int rand=BattleFuncion.GetRandom(0,100);
 				if(rand<5)
 				{
-					Weapon w=new Weapon(409,pos);
-					return w;
+					return new Weapon(409,pos);
 				}
 			}
 
@@ -744,8 +738,7 @@ public class BattleLogic : Singleton<BattleLogic>
                 {
                     if(cardList[i].cardType==ECardType.ECard_chuansongmen)
                     {
-                        CardBase  newcard=new Cure(pos);
-                        return newcard;
+                        return new Cure(pos);
                     }
                 }
 
@@ -914,7 +907,7 @@ public class BattleLogic : Singleton<BattleLogic>
 				}
 			}
 
-			GameObject go= GameObject.Instantiate(transform.Find("item").gameObject) as GameObject ;
+			GameObject go= GameObject.Instantiate(transform.Find("item").gameObject);
 			go.SetActive(true);
 			go.transform.parent=transform.Find("info");
 			go.transform.localScale=Vector3.one;
@@ -1608,8 +1601,7 @@ public class BattleLogic : Singleton<BattleLogic>
 		{
 			// Replaces whatever is at pos with a new card of the given type. The parent that
 			// caused the change ends with attack 0, so the board check treats it as dead.
-			CardBase newcard=GetCardBase(pos);
-			cardList.Remove(newcard);
+			cardList.Remove(GetCardBase(pos));
 
 			CardBase card=null;
 			if(type==ECardType.ECard_gold)
@@ -2581,12 +2573,6 @@ public class BattleLogic : Singleton<BattleLogic>
 				{
 					index=0;
 				}
-				
-				index=(int)huo.faceType+1;
-				if(index>3)
-				{
-					index=0;
-				}
 				penhuoEffect(huo,(EFaceType)index);
 				
 				index=(int)huo.faceType-1;
@@ -2984,7 +2970,7 @@ public class BattleLogic : Singleton<BattleLogic>
 			GameObject weaponitemobj=transform.Find("weaponitem").gameObject;
 			Transform weaponlistobj=transform.Find("weaponlist");
 			
-			GameObject go= GameObject.Instantiate(weaponitemobj) as GameObject ;
+			GameObject go= GameObject.Instantiate(weaponitemobj);
 			go.transform.parent=weaponlistobj;
 			go.transform.localScale=Vector3.one;	
 
@@ -3086,7 +3072,7 @@ public class BattleLogic : Singleton<BattleLogic>
             GameObject cardSkillobj = transform.Find("cardskilllist/item").gameObject;
             Transform cardSkillgrid = transform.Find("cardskilllist");
 
-            GameObject item = GameObject.Instantiate(cardSkillobj) as GameObject;
+            GameObject item = GameObject.Instantiate(cardSkillobj);
             item.transform.parent = cardSkillgrid;
             item.transform.localPosition = Vector3.zero;
             item.transform.localScale = Vector3.zero;

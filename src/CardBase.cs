@@ -108,8 +108,7 @@ public class CardBase
 		// The texture loads asynchronously, so mainTexture stays as it was until the callback
 		// runs.
 		Singleton<ResourceManager>.Instance.CreateResource (modelTexture, (int id, System.Object param) => {
-			System.Object res = Singleton<ResourceManager>.Instance.GetResource (modelTexture);
-			tex.mainTexture = (Texture)res;
+			tex.mainTexture = (Texture)Singleton<ResourceManager>.Instance.GetResource (modelTexture);
 		}, null, null);
 	}
 

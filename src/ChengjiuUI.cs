@@ -29,7 +29,7 @@ public class ChengjiuUI : UILogicBase
         // Chengjiu and ChengjiuLimitNum need at least 9 entries each.
         for (int i = 0; i < 9; i++)
         {
-            GameObject obj = GameObject.Instantiate(item) as GameObject;
+            GameObject obj = GameObject.Instantiate(item);
             obj.transform.parent = grid;
             obj.transform.localScale = Vector3.one;
             obj.transform.localPosition = Vector3.zero;

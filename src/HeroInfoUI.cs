@@ -92,7 +92,7 @@ public class HeroInfoUI : UILogicBase
 
             // The cost is heroLevelUpGold indexed by the current level, so a level 3 hero pays
             // heroLevelUpGold[3]. Short gold opens the gold-for-ad popup.
-            if (Singleton<GameData>.Instance.GetGold()< BattleConfig.heroLevelUpGold[(int)data.Level])
+            if (Singleton<GameData>.Instance.GetGold()< BattleConfig.heroLevelUpGold[data.Level])
             {
                 PopWordUI.Instance.Pop(Language.GetLanguage(Language.jinbibuzu),Color.red);
                 TalkingDataManager.GetInstance().TDOnEvent("hero_levelUp_fail_goldless");
@@ -105,7 +105,7 @@ public class HeroInfoUI : UILogicBase
                 PopWordUI.Instance.Pop(Language.GetLanguage(Language.zuigaodengji), Color.green);
                 return;
             }
-            Singleton<GameData>.Instance.UseGold(BattleConfig.heroLevelUpGold[(int)data.Level]);
+            Singleton<GameData>.Instance.UseGold(BattleConfig.heroLevelUpGold[data.Level]);
 
             TalkingDataManager.GetInstance().TDOnEvent("hero_levelUp_success");
             bsave = true;
@@ -113,9 +113,9 @@ public class HeroInfoUI : UILogicBase
             BattleFuncion.ShowEffect("juese_shengji_effectpkg", transform.Find("info/Texture"), Vector3.zero,
                 Vector3.zero, false, 2f);
 
-            // The level is stored as a byte and clamped to heroMaxLevel. It is written to disk
+            // The level is clamped to heroMaxLevel. It is written to disk
             // only through bsave when Back is pressed.
-            data.Level = (byte)(data.Level+1);
+            data.Level = data.Level+1;
             if (data.Level > BattleConfig.heroMaxLevel)
             {
                 data.Level = BattleConfig.heroMaxLevel;

@@ -38,7 +38,7 @@ public class LoginUI : UILogicBase
 
         // Random.Range with int arguments excludes the upper bound, so the seed is between 100 and
         // 9999.
-        BattleFuncion.SetRandomSeed((int)Random.Range(100, 10000));
+        BattleFuncion.SetRandomSeed(Random.Range(100, 10000));
         mono.AddClick(transform.Find("Grid/new").gameObject, NewGame);
         mono.AddClick(transform.Find("Grid/gono").gameObject, GoonGame);
 

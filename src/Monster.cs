@@ -53,8 +53,7 @@ public class Monster : CardBase
             var newmodelTexture = modelTexture.Replace("_iconpkg", "a_iconpkg");
             Singleton<ResourceManager>.Instance.CreateResource(newmodelTexture, delegate (int resid, object param)
             {
-                Object itemOne = Singleton<ResourceManager>.Instance.GetResource(newmodelTexture);
-                cardobj.transform.Find("info/zhizhu").gameObject.GetComponent<UITexture>().mainTexture = itemOne as Texture;
+                cardobj.transform.Find("info/zhizhu").gameObject.GetComponent<UITexture>().mainTexture = Singleton<ResourceManager>.Instance.GetResource(newmodelTexture) as Texture;
             });
             cardobj.transform.Find("info/zhizhu").gameObject.GetComponent<UITexture>().alpha = 1;
             cardobj.transform.Find("info/zhizhu").localPosition = Vector3.zero;

@@ -43,7 +43,7 @@ public class SkillInfoUI : UILogicBase
     {
         base.Awake(uibase);
         //-----公共-----//
-        mono.AddClick(transform.Find("AB/Button").gameObject, new VoidDelegate(Back));
+        mono.AddClick(transform.Find("AB/Button").gameObject, Back);
         //---------------技能列表-------------//
         checkUnlock();
         GameObject skillitem = transform.Find("info/item").gameObject;
@@ -63,7 +63,7 @@ public class SkillInfoUI : UILogicBase
             // The entry's name must be the plain skill id. skillClick parses it with
             // Convert.ToInt32, and later lookups find the entry by the path "info/Grid/" + id.
             temp.name = skilllist[i].Id.ToString();
-            mono.AddClick(temp, new VoidDelegate(skillClick));
+            mono.AddClick(temp, skillClick);
             SkillData data = GameData.Instance.GetSkillData(skilllist[i].Id);
             if (data != null)
             {
@@ -99,10 +99,10 @@ public class SkillInfoUI : UILogicBase
         // read its name.
         skillClick(first);
         //-----------------------技能详情界面----------------//
-        mono.AddClick(transform.Find("info/choice").gameObject, new VoidDelegate(ChoieceSkill));
+        mono.AddClick(transform.Find("info/choice").gameObject, ChoieceSkill);
 
         transform.Find("info/choicelabel").gameObject.GetComponent<UILabel>().text = "[" + GameData.Instance.SelectSkillList.Count + "/3" +Language.GetLanguage(Language.yixuanze) + "]";
-        mono.AddClick(transform.Find("info/up").gameObject, new VoidDelegate(skillLevelUp));
+        mono.AddClick(transform.Find("info/up").gameObject, skillLevelUp);
         MainUI.Instance.ShowAddGold();
     }
 
@@ -167,7 +167,7 @@ public class SkillInfoUI : UILogicBase
         data.Level = data.Level + 1;
         skillClick(transform.Find("info/Grid/" + selectSkillid).gameObject);
         GameData.Instance.SetSkill(selectSkillid, data.Level);
-        BattleFuncion.ShowEffect("jineng_shengji_effectpkg", ((Component)this.transform.Find("info/effect")), Vector3.zero, Vector3.zero, false, 2f, null);
+        BattleFuncion.ShowEffect("jineng_shengji_effectpkg", transform.Find("info/effect"), Vector3.zero, Vector3.zero, false, 2f, null);
         
     }
     /// <summary>
@@ -253,7 +253,7 @@ public class SkillInfoUI : UILogicBase
             // Each level above 1 adds one power and takes one energy. For example, with Att_value
             // {5, 10} at level 3, power is 5 + 2 = 7 and energy is 10 - 2 = 8.
             maxcd = data.Att_value[1] - (level - 1);
-            power= data.Att_value[0] + (level - 1); ;
+            power= data.Att_value[0] + (level - 1);
         }
         else
         {

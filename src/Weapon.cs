@@ -160,8 +160,7 @@ public class WeaponItem
         UITexture texture = wobj.GetComponent<UITexture>();
         Singleton<ResourceManager>.Instance.CreateResource(w.modelTexture, delegate (int id, object param)
         {
-            Object itemOne = Singleton<ResourceManager>.Instance.GetResource(w.modelTexture);
-            texture.mainTexture = itemOne as Texture;
+            texture.mainTexture = Singleton<ResourceManager>.Instance.GetResource(w.modelTexture) as Texture;
         });
 
         UIEventListener.Get(wobj).onClick = delegate (GameObject o)
