@@ -311,9 +311,9 @@ public class BattleLogic : Singleton<BattleLogic>
 			for(int i=0;i<GameData.Instance.SelectSkillList.Count;i++)
 			{
 				HeroConfig skillconfig=Singleton<DataManager>.Instance.GetSkillConfig(GameData.Instance.SelectSkillList[i]);
-				// Skill_type 4 sets the hero skill CD reduction to Att_value[0] plus level minus
+				// The DecSkillCD skill sets the hero skill CD reduction to Att_value[0] plus level minus
 				// 1; e.g. 2 at level 3 gives 4. A later such skill overwrites an earlier one.
-				if(skillconfig.Skill_type==4)
+				if(skillconfig.Skill_type==(int)EBattleSkillType.EBSkillType_DecSkillCD)
 				{
 					SkillData skilldata=GameData.Instance.GetSkillData(GameData.Instance.SelectSkillList[i]);//技能升级
 					int skillLv=skilldata.Level;	

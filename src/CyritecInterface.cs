@@ -38,7 +38,7 @@ public class CyritecInterface
             case 1:
                 BattleEndUI.Instance.AdAward();
                 break;
-            case 2:
+            case (int)EGTeCyriTecEventType.ShowValid:
                 GoldMovieUI.Instance.AdAward();
                 break;
             case 3:

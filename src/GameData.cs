@@ -44,53 +44,53 @@ public class GameData:Singleton<GameData>
     public void AddKillMonster()
     {
         // Counting stops at 11000, above its limit of 5000.
-        if (Chengjiu[0] < 11000)
+        if (Chengjiu[(int)EChengjiuType.Echengjiu_killmonster] < 11000)
         {
-            Chengjiu[0]++;
+            Chengjiu[(int)EChengjiuType.Echengjiu_killmonster]++;
         }
     }
     public void ChengjiuHongbaoshiNum(int num)
     {
         // Keeps the highest value passed in, not a running total.
-        if (Chengjiu[2] < num)
+        if (Chengjiu[(int)EChengjiuType.Echengjiu_30hongbaoshi] < num)
         {
-            Chengjiu[2] = num;
+            Chengjiu[(int)EChengjiuType.Echengjiu_30hongbaoshi] = num;
         }
     }
     public void AddOpenBox(int num)
     {
-        if (Chengjiu[5] < 10000)
+        if (Chengjiu[(int)EChengjiuType.Echengjiu_openbox] < 10000)
         {
-            Chengjiu[5] ++;
+            Chengjiu[(int)EChengjiuType.Echengjiu_openbox] ++;
         }
     }
     public void SetScoreNum(int num)
     {
-        if (Chengjiu[8] < num)
+        if (Chengjiu[(int)EChengjiuType.Echengjiu_higtstore9000] < num)
         {
-            Chengjiu[8] = num;
+            Chengjiu[(int)EChengjiuType.Echengjiu_higtstore9000] = num;
         }
     }
     /// <summary>
-    /// Counters 1, 3 and 6 mirror list sizes, and counter 7 holds the largest gold balance seen, so
-    /// call this before GetChengjiuNum.
+    /// The stage, hero and skill counters mirror list sizes, and the gold counter holds the largest
+    /// gold balance seen, so call this before GetChengjiuNum.
     /// </summary>
     public void ChengjiuCheck()
     {
-        Chengjiu[1] = StageDataList.Count;
-        Chengjiu[3] = HeroDataList.Count;
-        Chengjiu[6] = SkillDataList.Count;
+        Chengjiu[(int)EChengjiuType.Echengjiu_unlockStage] = StageDataList.Count;
+        Chengjiu[(int)EChengjiuType.Echengjiu_unlockAllHero] = HeroDataList.Count;
+        Chengjiu[(int)EChengjiuType.Echengjiu_unlockallskill] = SkillDataList.Count;
 
-        if (Chengjiu[7] < GetGold())
+        if (Chengjiu[(int)EChengjiuType.Echengjiu_have30000gold] < GetGold())
         {
-            Chengjiu[7] = GetGold();
+            Chengjiu[(int)EChengjiuType.Echengjiu_have30000gold] = GetGold();
         }
     }
     public void AddChengjiuCardSkill()
     {
-        if (Chengjiu[4] < 100000)
+        if (Chengjiu[(int)EChengjiuType.Echengjiu_use100cardskill] < 100000)
         {
-            Chengjiu[4] ++;
+            Chengjiu[(int)EChengjiuType.Echengjiu_use100cardskill] ++;
         }
     }
     

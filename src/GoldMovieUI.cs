@@ -47,7 +47,7 @@ public class GoldMovieUI : UILogicBase
     {
         TalkingDataManager.GetInstance().TDOnEvent("GoldMovieUI_ShowMovie");
 
-        CyritecInterface.GetInstance().ShowMovie(2);
+        CyritecInterface.GetInstance().ShowMovie((int)EGTeCyriTecEventType.ShowValid);
     }
 
     public void AdAward()

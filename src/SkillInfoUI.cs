@@ -268,8 +268,8 @@ public class SkillInfoUI : UILogicBase
             power= data.Att_value[0];
         }
         initpower();
-        // Type 4 skills have no energy line.
-        if (data.Skill_type == 4)
+        // The DecSkillCD skill has no energy line.
+        if (data.Skill_type == (int)EBattleSkillType.EBSkillType_DecSkillCD)
         {
             transform.Find("info/upinfo/nengliang").gameObject.SetActive(false);
         }
