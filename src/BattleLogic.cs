@@ -1073,7 +1073,7 @@ public class BattleLogic : Singleton<BattleLogic>
 				// Outside choice state the click is only remembered and highlighted; entering
 				// choice replays it.
 				lastClickCard=GetCardBase(choiceIndex);
-				lastClickCard.ShowSeleveBlue();
+				lastClickCard.ShowSelectBlue();
 			}
 
 		}
@@ -3231,14 +3231,14 @@ public class BattleLogic : Singleton<BattleLogic>
                     {
                     int rand=BattleFuncion.GetRandom(0,tempList.Count-1);
                            Monster  clickcard = tempList[rand] as Monster;
-                    int decauts=5;
+                    int damage=5;
                     if(clickcard.Att>5)
                     {
-                        decauts=BattleFuncion.GetRandom(5,clickcard.Att);
+                        damage=BattleFuncion.GetRandom(5,clickcard.Att);
                     }
                     clickcard.bWeaponAttack=true;
 
-                    clickcard.Att-=decauts;
+                    clickcard.Att-=damage;
 
                     clickcard.AttChangeEffect();
                            clickcard.AttackEffect();

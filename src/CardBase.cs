@@ -272,7 +272,7 @@ public class CardBase
 	 * 战斗先手，蓝色select
 	 * */
 
-	public void ShowSeleveBlue ()
+	public void ShowSelectBlue ()
 	{
 		cardobj.transform.Find ("info/select").gameObject.SetActive (true);
 		if (selectTween == null) {

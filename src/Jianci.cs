@@ -49,23 +49,23 @@ public class Jianci : CardBase
 		if (Att <= 0) {
 			return false;
 		}
-		int iv = (int)faceType;
-		int prev = iv;
-		iv++;
+		int index = (int)faceType;
+		int prev = index;
+		index++;
 		// Wraps face 3 back to 0.
-		if (iv > 3) {
-			iv = 0;
+		if (index > 3) {
+			index = 0;
 		}
-		faceType = (EFaceType)iv;
+		faceType = (EFaceType)index;
 
 		Transform obj = cardobj.transform.Find ("info/Texture");
 		TweenRotation rotaComp = obj.gameObject.GetComponent<TweenRotation> ();
 		// Turns into and out of face 3 use explicit angles so the tween takes the short 90 degree
 		// step and ends on the same angle as the resting table.
-		if (iv == 3) {
+		if (index == 3) {
 			rotaComp.from = new Vector3 (0, 0, 180);
 			rotaComp.to = new Vector3 (0, 0, 90);
-		} else if (iv == 0) {
+		} else if (index == 0) {
 			rotaComp.from = new Vector3 (0, 0, 90);
 			rotaComp.to = new Vector3 (0, 0, 0);
 		} else {

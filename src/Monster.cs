@@ -413,39 +413,39 @@ public class Monster : CardBase
             case EMonsterType.EMType_addotherHp:
                 
                 // Heals a neighbouring monster that GetSideMonster picks.
-                CardBase sidelmonster = Singleton<BattleLogic>.Instance.GetSideMonster(Pos);
-                if (sidelmonster != null)
+                CardBase sideMonster = Singleton<BattleLogic>.Instance.GetSideMonster(Pos);
+                if (sideMonster != null)
                 {
-                    sidelmonster.Att += 1;
-                    sidelmonster.RefreshInfo();
-                    BattleFuncion.ShowEffect("huixue_yici_effectpkg", sidelmonster.cardobj.transform, Vector3.zero, Vector3.zero, false, 2);
+                    sideMonster.Att += 1;
+                    sideMonster.RefreshInfo();
+                    BattleFuncion.ShowEffect("huixue_yici_effectpkg", sideMonster.cardobj.transform, Vector3.zero, Vector3.zero, false, 2);
                     isDo = true;
                 }
                 
                 break;
             case EMonsterType.EMType_steal_gold:
-                CardBase sidelGold = Singleton<BattleLogic>.Instance.GetSideGoldCard(Pos);
-                if (sidelGold != null)
+                CardBase sideGold = Singleton<BattleLogic>.Instance.GetSideGoldCard(Pos);
+                if (sideGold != null)
                 {
-                    sidelGold.Att -= 1;
-                    sidelGold.RefreshInfo();
+                    sideGold.Att -= 1;
+                    sideGold.RefreshInfo();
                     // The effect is turned to point at the thief. ±1 is a horizontal neighbour and
                     // ±5 a vertical one, which assumes a grid 5 cards wide.
-                    if (sidelGold.Pos + 1 == Pos)
+                    if (sideGold.Pos + 1 == Pos)
                     {
-                        BattleFuncion.ShowEffect("jinkuang_toudao_effectpkg", sidelGold.cardobj.transform, Vector3.zero, new Vector3(0, 0, 180), false, 1);
+                        BattleFuncion.ShowEffect("jinkuang_toudao_effectpkg", sideGold.cardobj.transform, Vector3.zero, new Vector3(0, 0, 180), false, 1);
                     }
-                    else if (sidelGold.Pos - 1 == Pos)
+                    else if (sideGold.Pos - 1 == Pos)
                     {
-                        BattleFuncion.ShowEffect("jinkuang_toudao_effectpkg", sidelGold.cardobj.transform, Vector3.zero, Vector3.zero, false, 1);
+                        BattleFuncion.ShowEffect("jinkuang_toudao_effectpkg", sideGold.cardobj.transform, Vector3.zero, Vector3.zero, false, 1);
                     }
-                    else if (sidelGold.Pos + 5 == Pos)
+                    else if (sideGold.Pos + 5 == Pos)
                     {
-                        BattleFuncion.ShowEffect("jinkuang_toudao_01_effectpkg", sidelGold.cardobj.transform, Vector3.zero, new Vector3(0, 0, 180), false, 1);
+                        BattleFuncion.ShowEffect("jinkuang_toudao_01_effectpkg", sideGold.cardobj.transform, Vector3.zero, new Vector3(0, 0, 180), false, 1);
                     }
-                    else if (sidelGold.Pos - 5 == Pos)
+                    else if (sideGold.Pos - 5 == Pos)
                     {
-                        BattleFuncion.ShowEffect("jinkuang_toudao_01_effectpkg", sidelGold.cardobj.transform, Vector3.zero, Vector3.zero, false, 1);
+                        BattleFuncion.ShowEffect("jinkuang_toudao_01_effectpkg", sideGold.cardobj.transform, Vector3.zero, Vector3.zero, false, 1);
                     }
 
                     isDo = true;

@@ -99,7 +99,7 @@ public class SkillInfoUI : UILogicBase
         // read its name.
         skillClick(first);
         //-----------------------技能详情界面----------------//
-        mono.AddClick(transform.Find("info/choice").gameObject, ChoieceSkill);
+        mono.AddClick(transform.Find("info/choice").gameObject, ChoiceSkill);
 
         transform.Find("info/choicelabel").gameObject.GetComponent<UILabel>().text = "[" + GameData.Instance.SelectSkillList.Count + "/3" +Language.GetLanguage(Language.yixuanze) + "]";
         mono.AddClick(transform.Find("info/up").gameObject, skillLevelUp);
@@ -174,7 +174,7 @@ public class SkillInfoUI : UILogicBase
     /// 选择技能
     /// </summary>
     /// <param name="obj"></param>
-    private void ChoieceSkill(GameObject obj)
+    private void ChoiceSkill(GameObject obj)
     {
 
         // Pressing the button toggles the skill. The limit of three is checked only when adding,
